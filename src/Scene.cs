@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Scene : MonoBehaviour
+{
+    public GameObject instantiator;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
