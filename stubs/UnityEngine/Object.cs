@@ -149,7 +149,7 @@ namespace UnityEngine
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Quaternion rotation = Quaternion.identity;
         Transform parentTransform;
-        readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new List<Transform>();
 
         // Setting the parent keeps the world position; a child of a prefab asset is an asset too.
         public Transform parent
