@@ -41,7 +41,7 @@ public static class Example
         if (w.Length == 0) return;
         var rest = string.Join(" ", w.Skip(1));
         GameObject a = w.Length > 1 ? GameObject.Find(w[1]) : null, b = w.Length > 2 ? GameObject.Find(w[2]) : null;
-        if (w[0] == "wait" && w.Length == 2) Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+        if (w[0] == "wait" && w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds)) Host.Run(seconds);
         else if (w[0] == "click" && w.Length >= 3 && a && (w[1] == "Canvas" || w[1].StartsWith("Canvas/")))
             Host.Frame(() => a.SendMessage(w[2], w.Length > 3 ? w[3] : null));
         else if (w[0] == "key" && rest == "Space")
