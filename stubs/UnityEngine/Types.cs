@@ -88,11 +88,12 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            if (ignore) ignored.Add((System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2)));
-            else ignored.Remove((System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2)));
+            if (ignore) ignored.Add(Pair(layer1, layer2));
+            else ignored.Remove(Pair(layer1, layer2));
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
-            ignored.Contains((System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2)));
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored.Contains(Pair(layer1, layer2));
+
+        static (int, int) Pair(int a, int b) => a < b ? (a, b) : (b, a);
     }
 }
