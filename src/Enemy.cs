@@ -141,8 +141,8 @@ public class Enemy : MonoBehaviour
         else if (staticRunningEnemy)
         {
             bullet2.GetComponent<Bullet>().dir = direction;//动态的
-            bullet2.transform.localScale = new Vector3(bullet2.transform.localScale.x * direction, bullet2.transform.localScale.y, bullet2.transform.localScale.z);
-            Instantiate(bullet2, bulletInstantiator.transform.position, gameObject.transform.rotation);
+            GameObject shot = Instantiate(bullet2, bulletInstantiator.transform.position, gameObject.transform.rotation);
+            shot.transform.localScale = new Vector3(shot.transform.localScale.x * direction, shot.transform.localScale.y, shot.transform.localScale.z);
         }
 
     }

@@ -65,6 +65,7 @@ public class GameMenu : MonoBehaviour
         {
             Debug.Log("dada");
             GameOver();
+            return;
         }
 
         if (right)

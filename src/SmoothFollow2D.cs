@@ -22,7 +22,7 @@ public class SmoothFollow2D : MonoBehaviour
     {
         if (m_Target == null)
         {
-            m_Target = GameObject.FindGameObjectWithTag("Player").transform;
+            m_Target = GameObject.FindGameObjectWithTag("Player")?.transform;
         }
         if (m_Target)
         {
@@ -32,7 +32,7 @@ public class SmoothFollow2D : MonoBehaviour
 
             if (Mathf.Abs(transform.position.x - _MovePosX) > margin)
             {
-                _MovePosX = Mathf.Lerp(transform.position.x, _MovePosX, (1.0f / m_DampTime) * Time.deltaTime);
+                _MovePosX = Mathf.Lerp(transform.position.x, _MovePosX, m_DampTime * Time.deltaTime);
             }
 
             if (Mathf.Abs(transform.position.y - _MovePosY) > margin)

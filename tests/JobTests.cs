@@ -195,7 +195,7 @@ public class JobTests
         Play("click Canvas Right", "wait 1");
         var x = P.transform.position.x;
         Assert.True(x > 4);
-        Assert.True(GameObject.Find("Main Camera").transform.position.x > 0.5f);
+        Assert.InRange(GameObject.Find("Main Camera").transform.position.x, x - 1, x);
         Play("click Canvas Left", "wait 0.5");
         Assert.True(P.transform.position.x < x && P.transform.localScale.x < 0);
         Play("click Canvas NoMove", "click Canvas Jump", "wait 0.3");
@@ -274,6 +274,8 @@ public class JobTests
         Assert.Equal(2, P.life);
         Play("wait 1", "touch Player1(Clone) Scene1(Clone)/RunningEnemy");
         Assert.Equal(1, P.life);
+        Play("click Canvas close", "wait 1");
+        Assert.True(running.direction > 0 && GameObject.Find("Bullet2(Clone)").transform.localScale.x > 0);
     }
 
     [Fact]
@@ -327,6 +329,7 @@ public class JobTests
         Assert.True(Shown("Canvas/gameOverMenu"));
         Play("wait 1");
         Assert.Equal(1, Count("Android: showAdInGame(show)"));
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]
