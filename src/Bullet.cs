@@ -24,7 +24,6 @@ public class Bullet : MonoBehaviour
     void Update()
     {
         
-        Vector2 position = new Vector2(1, 0);
         transform.Translate(transform.right * dir * speed * Time.deltaTime);
     }
 

@@ -69,34 +69,29 @@ public class Enemy : MonoBehaviour
         //Enemy1 (Bird) & Enemy2(Running Enemy)
         if (flyingEnemy)
         {
-            Vector2 position = new Vector2(1, 0);
-            transform.Translate(position * speed * direction * Time.deltaTime);
+            transform.Translate(Vector2.right * speed * direction * Time.deltaTime);
         }
         else if (runningEnemy)
         {
-            Vector2 position = new Vector2(1, 0);
-            transform.Translate(position * speed * direction * Time.deltaTime);
+            transform.Translate(Vector2.right * speed * direction * Time.deltaTime);
         }
         else if (!staticEnemy)   //running static enemy
             if (staticRunningEnemy)
             {
-                Vector2 position = new Vector2(1, 0);
-                transform.Translate(position * speed * direction * Time.deltaTime);
+                transform.Translate(Vector2.right * speed * direction * Time.deltaTime);
             }
     }
 
     public void DirectionChanger()//方向转换
     {
         direction *= -1;
-        float facing = transform.localScale.x;
         // Negating the x scale mirrors the sprite so it faces the new direction.
-        transform.localScale = new Vector3(facing *= -1, transform.localScale.y, transform.localScale.z);//反向
+        transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);//反向
     }
     public void DirectionChangerStatiCRunning()//方向转换
     {
         direction *= -1;
-        float facing = transform.localScale.x;
-        transform.localScale = new Vector3(facing *= -1, transform.localScale.y, transform.localScale.z);//反向
+        transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);//反向
 
         // Speed is held in speedCarrier while stopped; StartMoving restores it after waitTime, and
         // a shot follows 0.5 seconds after the turn.

@@ -137,10 +137,9 @@ public class UIData : MonoBehaviour
     {
         // Dates are appended to "AllDay" with "/" between them, so the first call on a day records
         // it and returns true, and later calls that day return false.
-        if (!PlayerPrefs.GetString("AllDay").Contains(DateTime.Now.ToLongDateString().ToString()))
+        if (!PlayerPrefs.GetString("AllDay").Contains(DateTime.Now.ToLongDateString()))
         {
-            String a = PlayerPrefs.GetString("AllDay");
-            PlayerPrefs.SetString("AllDay",a+ "/" + DateTime.Now.ToLongDateString().ToString());
+            PlayerPrefs.SetString("AllDay",PlayerPrefs.GetString("AllDay")+ "/" + DateTime.Now.ToLongDateString());
                     
             return true;
         }
@@ -185,7 +184,6 @@ public class UIData : MonoBehaviour
     public void buysuccess(string pid)
     {
 
-        GameObject MenuPanel = GameObject.Find("Menu");
         //什么物品的ID
         if (pid == "removeads")
         {
