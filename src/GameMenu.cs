@@ -228,13 +228,13 @@ public class GameMenu : MonoBehaviour
         Time.timeScale = 0;
 
         noleftpanel.SetActive(true);
-        int szz = UnityEngine.Random.Range(1, 3);
-        if (szz == 1)
+        int variant = UnityEngine.Random.Range(1, 3);
+        if (variant == 1)
         {
             noleftpanel.transform.GetChild(1).gameObject.SetActive(true);
             noleftpanel.transform.GetChild(2).gameObject.SetActive(false);
         }
-        else if (szz == 2)
+        else if (variant == 2)
         {
             noleftpanel.transform.GetChild(1).gameObject.SetActive(false);
             noleftpanel.transform.GetChild(2).gameObject.SetActive(true);
@@ -247,13 +247,13 @@ public class GameMenu : MonoBehaviour
         click.Play();
         nocoinpanel.SetActive(true);
 
-        int szz = UnityEngine.Random.Range(1, 3);
-        if (szz == 1)
+        int variant = UnityEngine.Random.Range(1, 3);
+        if (variant == 1)
         {
             nocoinpanel.transform.GetChild(1).gameObject.SetActive(true);
             nocoinpanel.transform.GetChild(2).gameObject.SetActive(false);
         }
-        else if (szz == 2)
+        else if (variant == 2)
         {
             nocoinpanel.transform.GetChild(1).gameObject.SetActive(false);
             nocoinpanel.transform.GetChild(2).gameObject.SetActive(true);
@@ -356,12 +356,12 @@ public class GameMenu : MonoBehaviour
             int num = PlayerPrefs.GetInt("Fruits", 1);
             num -= 100;
             PlayerPrefs.SetInt("Fruits", num);
-            int xz1 = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().life;
-            print("当前血量======" + xz1);
-            xz1 += 2;
-            if (xz1 <= 9)
+            int life = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().life;
+            print("当前血量======" + life);
+            life += 2;
+            if (life <= 9)
             {
-                GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().life = xz1;
+                GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().life = life;
             }
             else
             {

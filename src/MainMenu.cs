@@ -34,11 +34,11 @@ public class MainMenu : MonoBehaviour
 
     void Start()
     {
-        string xlday11 = System.DateTime.Now.ToString("yyyy:MM:dd");
-        string[] sArray11 = xlday11.Split(':');
-        string day22 = sArray11[0] + sArray11[1] + sArray11[2];
-        print("登录日=====" + day22);
-        if (PlayerPrefs.GetString("newday","1") != day22) //存放最后登录日期   如果登录日期不等于当天日期
+        string today = System.DateTime.Now.ToString("yyyy:MM:dd");
+        string[] dateParts = today.Split(':');
+        string day = dateParts[0] + dateParts[1] + dateParts[2];
+        print("登录日=====" + day);
+        if (PlayerPrefs.GetString("newday","1") != day) //存放最后登录日期   如果登录日期不等于当天日期
         {
             print("新的一天");
             newday = true;
@@ -130,13 +130,13 @@ public class MainMenu : MonoBehaviour
         UIData._Instance.ShowAd("main");
 
         play3panel.SetActive(true);
-        int szz = UnityEngine.Random.Range(1, 3);
-        if (szz == 1)
+        int variant = UnityEngine.Random.Range(1, 3);
+        if (variant == 1)
         {
             play3panel.transform.GetChild(1).gameObject.SetActive(true);
             play3panel.transform.GetChild(2).gameObject.SetActive(false);
         }
-        else if (szz == 2)
+        else if (variant == 2)
         {
             play3panel.transform.GetChild(1).gameObject.SetActive(false);
             play3panel.transform.GetChild(2).gameObject.SetActive(true);
@@ -265,13 +265,13 @@ public class MainMenu : MonoBehaviour
         UIData._Instance.ShowAd("main");
         nocoinpanel.SetActive(true);
 
-        int szz = UnityEngine.Random.Range(1, 3);
-        if (szz == 1)
+        int variant = UnityEngine.Random.Range(1, 3);
+        if (variant == 1)
         {
             nocoinpanel.transform.GetChild(1).gameObject.SetActive(true);
             nocoinpanel.transform.GetChild(2).gameObject.SetActive(false);
         }
-        else if (szz == 2)
+        else if (variant == 2)
         {
             nocoinpanel.transform.GetChild(1).gameObject.SetActive(false);
             nocoinpanel.transform.GetChild(2).gameObject.SetActive(true);
