@@ -1,5 +1,5 @@
-// One test a job of ../shared/JOBS.md, driven through the example's commands, then the error paths that
-// the jobs rest on. The engine's state is static, so the tests run one at a time.
+// One test for each thing the player does, driven through the example's commands, then the error paths
+// that those rest on. The engine's state is static, so the tests run one at a time.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -9,11 +9,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         System.Console.SetOut(output);
         Example.Start();
@@ -34,7 +34,7 @@ public class JobTests
     static void InWorld() => Play("click Canvas World1", "click Canvas close");
 
     [Fact]
-    public void Job01_MenuStartsWithFruitsSoundLockAndCharacterOne()
+    public void MenuStartsWithFruitsSoundLockAndCharacterOne()
     {
         Assert.Equal(": 1", Get<Text>("Canvas/fruits").text);
         Assert.True(Shown("Canvas/soundOn") && !Shown("Canvas/soundOff"));
@@ -46,7 +46,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_DailySignInOpensOnceADayAndGives200Fruits()
+    public void DailySignInOpensOnceADayAndGives200Fruits()
     {
         Assert.Equal(1, Count("Android: showAdInGame(main)"));
         Play("click Canvas/qdpanel viewqiandao");
@@ -59,7 +59,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_SoundMutesMenuAndWorlds()
+    public void SoundMutesMenuAndWorlds()
     {
         Play("click Canvas Sound");
         Assert.True(Get<AudioSource>("Canvas/background").mute);
@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_SelectedCharacterIsMarkedAndSpawns()
+    public void SelectedCharacterIsMarkedAndSpawns()
     {
         Play("click Canvas CharacterSelector");
         Assert.True(Shown("Canvas/characterSelectorMenu"));
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_ShopSellsCharactersForFruitAndVideo()
+    public void ShopSellsCharactersForFruitAndVideo()
     {
         PlayerPrefs.SetInt("Fruits", 6000);
         Play("click Canvas Buy1");
@@ -101,7 +101,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_VideoGives200FruitsInMenuAndWorld()
+    public void VideoGives200FruitsInMenuAndWorld()
     {
         Play("click Canvas Buy3", "click Canvas viewgetcoin");
         Assert.Equal(201, Fruits);
@@ -111,7 +111,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_WorldsLoadAndWorldTwoUnlocksFor500()
+    public void WorldsLoadAndWorldTwoUnlocksFor500()
     {
         Play("click Canvas NewGame");
         Assert.True(Shown("Canvas/levelSelector"));
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_RemoveAdsOnlyOnAPaidAnswer()
+    public void RemoveAdsOnlyOnAPaidAnswer()
     {
         Play("click Canvas buy");
         Assert.Contains("Android: startbuy(removeads)", output.ToString());
@@ -141,14 +141,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_ExitEndsTheGame()
+    public void ExitEndsTheGame()
     {
         Play("click Canvas Exit");
         Assert.True(Host.quit);
     }
 
     [Fact]
-    public void Job10_AndroidBridge()
+    public void AndroidBridge()
     {
         var ui = UIData._Instance;
         ui.ShowYinsi();
@@ -172,7 +172,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_LevelStartsWithTheAddLifePanel()
+    public void LevelStartsWithTheAddLifePanel()
     {
         Play("click Canvas World1", "wait 0.1");
         Assert.True(Shown("Player1(Clone)") && Shown("Canvas/noleftpanel"));
@@ -189,7 +189,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_PlayerRunsJumpsAndLandsWhileTheCameraFollows()
+    public void PlayerRunsJumpsAndLandsWhileTheCameraFollows()
     {
         InWorld();
         Play("click Canvas Right", "wait 1");
@@ -210,7 +210,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_HeartsFollowLifeAndMenusShowFruits()
+    public void HeartsFollowLifeAndMenusShowFruits()
     {
         InWorld();
         Play("wait 0.1");
@@ -222,7 +222,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_AppleGivesOneFruitOnce()
+    public void AppleGivesOneFruitOnce()
     {
         InWorld();
         Play("touch Player1(Clone) Scene1(Clone)/Apple", "touch Player1(Clone) Scene1(Clone)/Apple");
@@ -234,7 +234,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_SpikesHitOnceEveryTwoSeconds()
+    public void SpikesHitOnceEveryTwoSeconds()
     {
         InWorld();
         Play("touch Player1(Clone) Scene1(Clone)/Spikes", "stay Player1(Clone) Scene1(Clone)/Spikes", "wait 1.9");
@@ -244,7 +244,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_FireHurtsOnlyWhileOn()
+    public void FireHurtsOnlyWhileOn()
     {
         InWorld();
         Play("touch Player1(Clone) Scene1(Clone)/Fire", "wait 3");
@@ -255,7 +255,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_EnemiesMoveTurnShootAndHurt()
+    public void EnemiesMoveTurnShootAndHurt()
     {
         InWorld();
         var flying = GameObject.Find("Scene1(Clone)/FlyingEnemy").transform;
@@ -279,7 +279,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_BulletHitsOnceAndIsGone()
+    public void BulletHitsOnceAndIsGone()
     {
         InWorld();
         Play("wait 0.5");
@@ -300,7 +300,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_StompThrowsThePlayerUpAndKillsTheEnemy()
+    public void StompThrowsThePlayerUpAndKillsTheEnemy()
     {
         InWorld();
         var enemy = GameObject.Find("Scene1(Clone)/RunningEnemy");
@@ -316,7 +316,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_LastLifeOpensThePanelAndDeathEndsTheGame()
+    public void LastLifeOpensThePanelAndDeathEndsTheGame()
     {
         InWorld();
         Play("touch Player1(Clone) Scene1(Clone)/Spikes", "wait 2", "touch Player1(Clone) Scene1(Clone)/Spikes");
@@ -333,7 +333,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_PauseResumeRestartAndMainMenu()
+    public void PauseResumeRestartAndMainMenu()
     {
         InWorld();
         Play("click Canvas Pause");
@@ -350,7 +350,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_ChunksFollowOneAnother()
+    public void ChunksFollowOneAnother()
     {
         InWorld();
         var manager = Get<SceneManager>("Scene Manager");
